@@ -65,7 +65,12 @@ namespace DataImpExp
         /// <summary>
         /// 用网格HTML数据
         /// </summary>
-        HTML = 0x040
+        HTML = 0x040,
+
+        /// <summary>
+        /// XML文件
+        /// </summary>
+        XML = 0x080
     }
 
     #endregion

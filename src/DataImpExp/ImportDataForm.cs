@@ -443,9 +443,9 @@ namespace DataImpExp
 
                             string tableName = (this.cb_excel_sheet.Text + "$");
 
-                            if (string.IsNullOrEmpty(tableName))
+                            if (tableName == "$")
                             {
-                                tableName = GetExcelTableNames();
+                                tableName = GetExcelTableNames() + "$";
                             }
                             iData.TableName = tableName;
                             successLinesCount = iData.DataImp(fullFileName, dcImportFields, sourceData, titleType, bw);
@@ -528,6 +528,7 @@ namespace DataImpExp
         void backworker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.toolStripProgressBar1.Value = 100;
+            SyncMergeDataTable();
             if (ImporteComplateEvent != null)
                 ImporteComplateEvent(sender, e);
 
@@ -552,7 +553,6 @@ namespace DataImpExp
                 completeResultForm.ShowDialog();
             }
            
-            SyncMergeDataTable();
 
         }
 

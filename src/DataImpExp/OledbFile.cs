@@ -4,9 +4,8 @@ using DataImpExp.Util;
 using System.Data.OleDb;
 using System.Data;
 using System.ComponentModel;
-using DataImpExpProvider;
+using static DataImpExp.DataImpExpProvider;
 
-using DataImpExp.Configuration;
 using DataImpExp.Data;
 using System.Text.RegularExpressions;
 using System.Linq;

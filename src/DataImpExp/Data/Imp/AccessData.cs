@@ -6,7 +6,7 @@ using System.Data;
 using System.Data.OleDb;
 using System.IO;
 using System.ComponentModel;
-using DataImpExpProvider;
+using static DataImpExp.DataImpExpProvider;
 using System.Runtime.InteropServices;
 
 
@@ -73,6 +73,11 @@ namespace DataImpExp.Data.Imp
                 DataTable dtSource = ReadDataTable(tbSource, connSource, TableName, bwAsync, FileType.ACCESS);
                 List<string> sourceHeaderList = ReadHeader(dtSource, 0, bwAsync);
                 Dictionary<int, int> dicSource = MatchDataTableHeader(dtDestion.TableName, sourceHeaderList, dcImportFields, titleType, bwAsync);
+                //导出的Access表以英文字段名为列名，按标题匹配不到时按列名匹配
+                if (dicSource.Count == 0)
+                {
+                    dicSource = MatchDataTableHeader(dtDestion.TableName, sourceHeaderList, dcImportFields, TitleType.ENGLISH, bwAsync);
+                }
                 if (dicSource == null || dicSource.Count == 0)
                 {
                     IsException = true;
@@ -177,8 +182,8 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                Marshal.ReleaseComObject(table);
-                Marshal.ReleaseComObject(catalog);
+                if (Marshal.IsComObject(table)) Marshal.ReleaseComObject(table);
+                if (Marshal.IsComObject(catalog)) Marshal.ReleaseComObject(catalog);
                 table = null;
                 catalog = null;
                 GC.WaitForPendingFinalizers();
@@ -296,8 +301,8 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                Marshal.ReleaseComObject(table);
-                Marshal.ReleaseComObject(catalog);
+                if (Marshal.IsComObject(table)) Marshal.ReleaseComObject(table);
+                if (Marshal.IsComObject(catalog)) Marshal.ReleaseComObject(catalog);
                 table = null;
                 catalog = null;
                 GC.WaitForPendingFinalizers();
@@ -345,8 +350,8 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                Marshal.ReleaseComObject(table);
-                Marshal.ReleaseComObject(catalog);
+                if (Marshal.IsComObject(table)) Marshal.ReleaseComObject(table);
+                if (Marshal.IsComObject(catalog)) Marshal.ReleaseComObject(catalog);
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
             }

@@ -120,7 +120,7 @@ namespace DataImpExp.Data.Imp
                       missing, missing, missing, missing,
                       true, missing, missing, missing,
                       missing, missing);
-                    if (workBook.Sheets.Count > 1)
+                    if (workBook.Sheets.Count > 1 && SheetIndex == 0)
                     {
                         excel.DisplayAlerts = false;
                         for (int i = workBook.Sheets.Count; i > 1; i--)
@@ -144,7 +144,7 @@ namespace DataImpExp.Data.Imp
                 {
                     ws = (Worksheet)workBook.Worksheets.Add(Type.Missing, workBook.Sheets[workBook.Sheets.Count], Type.Missing, Type.Missing);
                 }
-                Marshal.ReleaseComObject(workBook);
+                if (Marshal.IsComObject(workBook)) Marshal.ReleaseComObject(workBook);
                 string _tablename = "";
                 string _tableChineseName = "";
                 if (string.IsNullOrEmpty(this.DataMappingXml))
@@ -175,7 +175,7 @@ namespace DataImpExp.Data.Imp
                     TableMapping map = DataMappingMgr.GetTableMapping(_tablename, DataMappingXml);
                     if (map != null)
                     {
-                        ws.Name = _tableChineseName;
+                        ws.Name = map.TableName;
                     }
                 }
 
@@ -244,7 +244,7 @@ namespace DataImpExp.Data.Imp
                         pro.Kill();
                     }
                 }
-                Marshal.ReleaseComObject(excel);
+                if (Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
             }
             return sucessReadLine;
         }
@@ -312,7 +312,7 @@ namespace DataImpExp.Data.Imp
                 {
                     if (workBook.Sheets.Count > 0)
                     {
-                        if (isFirstSheet)
+                        if (SheetIndex == 0)
                         {
                             ws = (Worksheet)workBook.Sheets[1];
                             isFirstSheet = false;
@@ -388,8 +388,8 @@ namespace DataImpExp.Data.Imp
                 }
                 excel.ActiveWorkbook.Close(Type.Missing, Type.Missing, Type.Missing);
                 excel.Quit();
-                Marshal.ReleaseComObject(workBook);
-                Marshal.ReleaseComObject(excel);
+                if (Marshal.IsComObject(workBook)) Marshal.ReleaseComObject(workBook);
+                if (Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
             }
             catch (Exception ex)
             {
