@@ -123,6 +123,15 @@ namespace DataImpExp.Data.Imp
         }
 
         /// <summary>
+        /// 同步导出
+        /// </summary>
+        public override int DataExpSync(string fileName, List<DataColumn> dcImportFields, DataTable dtSource,
+            DataImpExpProvider.TitleType titleType)
+        {
+            return DataExp(fileName, dcImportFields, dtSource, titleType, new BackgroundWorker() { WorkerReportsProgress = true });
+        }
+
+        /// <summary>
         /// 导出首行
         /// </summary>
         /// <param name="titleType"></param>
