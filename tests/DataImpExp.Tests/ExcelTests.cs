@@ -1,0 +1,145 @@
+using System;
+using System.Data;
+using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.SS.Util;
+using Xunit;
+using static DataImpExp.Tests.TestSupport;
+
+namespace DataImpExp.Tests
+{
+    /// <summary>
+    /// Excel 导出：表头、多表、多级表头、映射
+    /// </summary>
+    public class ExcelTests
+    {
+        private static DataSet CreateDataSet()
+        {
+            DataSet set = new DataSet();
+            for (int i = 1; i <= 3; i++)
+            {
+                DataTable table = CreateTable("T" + i + "_设备" + i);
+                table.Rows.RemoveAt(i - 1);
+                set.Tables.Add(table);
+            }
+            return set;
+        }
+
+        [Theory]
+        [InlineData("data.xls", false)]
+        [InlineData("data.xlsx", true)]
+        public void DataSetGivesOneSheetPerTable(string name, bool sync)
+        {
+            string file = TempFile(name);
+            DataSet set = CreateDataSet();
+            DataImpExpProvider provider = Provider();
+            if (sync)
+            {
+                provider.SyncDataExp(file, set);
+            }
+            else
+            {
+                provider.DataExp(file, set);
+            }
+            Assert.Contains("成功导出行数：6", provider.ImpExpLogResult);
+
+            IWorkbook book = ReadWorkbook(file);
+            Assert.Equal(3, book.NumberOfSheets);
+            for (int i = 0; i < 3; i++)
+            {
+                ISheet sheet = book.GetSheetAt(i);
+                Assert.Equal("设备" + (i + 1), sheet.SheetName);
+                Assert.Equal("设备名称", Cell(sheet, 0, 0));
+                Assert.Equal(set.Tables[i].Rows[0]["Name"], Cell(sheet, 1, 0));
+                Assert.Equal(set.Tables[i].Rows[1]["Name"], Cell(sheet, 2, 0));
+            }
+        }
+
+        [Fact]
+        public void MultiLevelCaptionsGiveMergedHeaderAndImportBack()
+        {
+            string file = TempFile("data.xls");
+            DataTable source = CreateTable();
+            source.Columns["Name"].Caption = "基本|设备名称";
+            source.Columns["Count"].Caption = "基本|数量";
+            Provider().DataExp(file, source);
+
+            ISheet sheet = ReadWorkbook(file).GetSheetAt(0);
+            Assert.Equal("基本", Cell(sheet, 0, 0));
+            Assert.Equal("数量", Cell(sheet, 1, 1));
+            Assert.Equal("单价", Cell(sheet, 0, 2));
+            Assert.Contains(sheet.MergedRegions, r => r.FormatAsString() == "A1:B1");
+            Assert.Contains(sheet.MergedRegions, r => r.FormatAsString() == "C1:C2");
+
+            DataTable target = source.Clone();
+            Import(Provider(), file, target);
+            AssertSameRows(source, target);
+        }
+
+        private const string Mapping =
+            "<DataMappings><TableMapping DataSourceID=\"Device\" TableName=\"设备清单\" DataStartRowIndex=\"3\" DataStartColumnIndex=\"2\" ImportDataStartRow=\"5\">" +
+            "<FieldMapping SourceField=\"设备名称\" DestField=\"名称\" Import=\"true\" />" +
+            "<FieldMapping SourceField=\"数量\" DestField=\"台数\" Import=\"true\" />" +
+            "<FieldMapping SourceField=\"单价\" DestField=\"单价\" Import=\"false\" />" +
+            "</TableMapping></DataMappings>";
+
+        [Fact]
+        public void MappedImportReadsMappedColumnsFromMappedStartRow()
+        {
+            //第1行标题，第3行起B列为表头，第4行为说明，第5行起为数据
+            string file = TempFile("data.xls");
+            HSSFWorkbook book = new HSSFWorkbook();
+            ISheet sheet = book.CreateSheet("设备清单");
+            sheet.CreateRow(0).CreateCell(0).SetCellValue("设备报表");
+            string[][] rows =
+            {
+                new[] { "名称", "台数", "单价" },
+                new[] { "（名称）", "（台）", "（元）" },
+                new[] { "车床", "3", "100" },
+                new[] { "铣床", "4", "200" },
+            };
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r + 2);
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    row.CreateCell(c + 1).SetCellValue(rows[r][c]);
+                }
+            }
+            using (FileStream fs = File.Create(file))
+            {
+                book.Write(fs);
+            }
+
+            DataImpExpProvider provider = Provider();
+            provider.DataMappingXml = Mapping;
+            DataTable target = CreateTable().Clone();
+            Import(provider, file, target);
+            Assert.Equal(2, target.Rows.Count);
+            Assert.Equal(new object[] { "车床", 3, DBNull.Value, DBNull.Value }, target.Rows[0].ItemArray);
+            Assert.Equal(new object[] { "铣床", 4, DBNull.Value, DBNull.Value }, target.Rows[1].ItemArray);
+        }
+
+        [Fact]
+        public void MappedExportNamesSheetFromMappingAndImportsBack()
+        {
+            const string mapping = "<DataMappings><TableMapping DataSourceID=\"Device\" TableName=\"设备清单\">" +
+                "<FieldMapping SourceField=\"设备名称\" DestField=\"设备名称\" Import=\"true\" />" +
+                "<FieldMapping SourceField=\"数量\" DestField=\"数量\" Import=\"true\" />" +
+                "</TableMapping></DataMappings>";
+            string file = TempFile("data.xlsx");
+            DataImpExpProvider provider = Provider();
+            provider.DataMappingXml = mapping;
+            provider.DataExp(file, new DataSet { Tables = { CreateTable() } });
+            Assert.Equal("设备清单", ReadWorkbook(file).GetSheetAt(0).SheetName);
+
+            DataTable target = CreateTable().Clone();
+            provider = Provider();
+            provider.DataMappingXml = mapping;
+            Import(provider, file, target);
+            Assert.Equal(3, target.Rows.Count);
+            Assert.Equal(new object[] { "钻床", 5, DBNull.Value, DBNull.Value }, target.Rows[2].ItemArray);
+        }
+    }
+}
