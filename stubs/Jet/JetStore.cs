@@ -391,28 +391,13 @@ namespace DataImpExp.JetStandIn
 
         public override List<string> GetTableNames()
         {
-            //与文本驱动一样，以 名称#扩展名 列出文件夹中的文本文件
-            List<string> names = new List<string>();
-            string dir = folder.Length == 0 ? Directory.GetCurrentDirectory() : folder;
-            foreach (string file in Directory.GetFiles(dir))
-            {
-                string ext = Path.GetExtension(file).ToLowerInvariant();
-                if (ext == ".csv" || ext == ".txt" || ext == ".tab" || ext == ".asc")
-                {
-                    names.Add(Path.GetFileNameWithoutExtension(file) + "#" + ext.Substring(1));
-                }
-            }
-            return names;
+            //文本文件的表名无人读取
+            throw new NotSupportedException("替身不列出文本文件夹中的表。");
         }
 
         public override DataTable Select(string tableName)
         {
             string file = Path.Combine(folder, tableName);
-            if (!File.Exists(file) && tableName.IndexOf('#') >= 0)
-            {
-                int sharp = tableName.LastIndexOf('#');
-                file = Path.Combine(folder, tableName.Substring(0, sharp) + "." + tableName.Substring(sharp + 1));
-            }
             if (!File.Exists(file))
             {
                 throw TableNotFound(tableName, folder);

@@ -102,7 +102,7 @@ namespace System.Data.OleDb
         /// 取得架构信息：只有 OleDbSchemaGuid.Tables，列 TABLE_CATALOG、TABLE_SCHEMA、TABLE_NAME、TABLE_TYPE
         /// </summary>
         /// <param name="schema">架构行集</param>
-        /// <param name="restrictions">限制：[2] 表名，[3] 表类型</param>
+        /// <param name="restrictions">限制：[3] 表类型</param>
         /// <returns>架构表</returns>
         public DataTable GetOleDbSchemaTable(Guid schema, object[] restrictions)
         {
@@ -116,15 +116,10 @@ namespace System.Data.OleDb
             table.Columns.Add("TABLE_NAME", typeof(string));
             table.Columns.Add("TABLE_TYPE", typeof(string));
 
-            string nameRestriction = GetRestriction(restrictions, 2);
             string typeRestriction = GetRestriction(restrictions, 3);
             foreach (string name in Store.GetTableNames())
             {
                 //用户表的类型都是 TABLE
-                if (nameRestriction != null && !string.Equals(nameRestriction, name, StringComparison.OrdinalIgnoreCase))
-                {
-                    continue;
-                }
                 if (typeRestriction != null && !string.Equals(typeRestriction, "TABLE", StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
