@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
@@ -84,33 +86,50 @@ namespace DataImpExp.Tests
             "<FieldMapping SourceField=\"单价\" DestField=\"单价\" Import=\"false\" />" +
             "</TableMapping></DataMappings>";
 
-        [Fact]
-        public void MappedImportReadsMappedColumnsFromMappedStartRow()
+        /// <summary>
+        /// 在工作表中从 (firstRow, firstCol) 起写入各行文字
+        /// </summary>
+        private static void WriteRows(ISheet sheet, int firstRow, int firstCol, params string[][] rows)
         {
-            //第1行标题，第3行起B列为表头，第4行为说明，第5行起为数据
-            string file = TempFile("data.xls");
+            for (int r = 0; r < rows.Length; r++)
+            {
+                IRow row = sheet.CreateRow(r + firstRow);
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    row.CreateCell(c + firstCol).SetCellValue(rows[r][c]);
+                }
+            }
+        }
+
+        /// <summary>
+        /// 映射的工作表“设备清单”：第1行标题，第3行起B列为表头，第4行为说明，第5行起为数据
+        /// </summary>
+        private static HSSFWorkbook CreateMappedBook()
+        {
             HSSFWorkbook book = new HSSFWorkbook();
             ISheet sheet = book.CreateSheet("设备清单");
             sheet.CreateRow(0).CreateCell(0).SetCellValue("设备报表");
-            string[][] rows =
-            {
+            WriteRows(sheet, 2, 1,
                 new[] { "名称", "台数", "单价" },
                 new[] { "（名称）", "（台）", "（元）" },
                 new[] { "车床", "3", "100" },
-                new[] { "铣床", "4", "200" },
-            };
-            for (int r = 0; r < rows.Length; r++)
-            {
-                IRow row = sheet.CreateRow(r + 2);
-                for (int c = 0; c < rows[r].Length; c++)
-                {
-                    row.CreateCell(c + 1).SetCellValue(rows[r][c]);
-                }
-            }
+                new[] { "铣床", "4", "200" });
+            return book;
+        }
+
+        private static void WriteBook(string file, IWorkbook book)
+        {
             using (FileStream fs = File.Create(file))
             {
                 book.Write(fs);
             }
+        }
+
+        [Fact]
+        public void MappedImportReadsMappedColumnsFromMappedStartRow()
+        {
+            string file = TempFile("data.xls");
+            WriteBook(file, CreateMappedBook());
 
             DataImpExpProvider provider = Provider();
             provider.DataMappingXml = Mapping;
@@ -119,6 +138,35 @@ namespace DataImpExp.Tests
             Assert.Equal(2, target.Rows.Count);
             Assert.Equal(new object[] { "车床", 3, DBNull.Value, DBNull.Value }, target.Rows[0].ItemArray);
             Assert.Equal(new object[] { "铣床", 4, DBNull.Value, DBNull.Value }, target.Rows[1].ItemArray);
+        }
+
+        [Fact]
+        public void DataSetImportDialogFillsEachTableFromItsMappedSheet()
+        {
+            string file = TempFile("data.xls");
+            HSSFWorkbook book = CreateMappedBook();
+            WriteRows(book.CreateSheet("备件清单"), 0, 0, new[] { "备件", "数量" }, new[] { "轴承", "8" });
+            WriteBook(file, book);
+
+            DataImpExpProvider provider = Provider();
+            provider.DataMappingXml = Mapping.Replace("</DataMappings>",
+                "<TableMapping DataSourceID=\"Spare\" TableName=\"备件清单\">" +
+                "<FieldMapping SourceField=\"设备名称\" DestField=\"备件\" Import=\"true\" />" +
+                "<FieldMapping SourceField=\"数量\" DestField=\"数量\" Import=\"true\" />" +
+                "</TableMapping></DataMappings>");
+            DataTable device = CreateTable().Clone();
+            DataTable spare = CreateTable("Spare").Clone();
+            Drive<ImportDataForm>(() => provider.DataImp(new DataSet { Tables = { device, spare } }), form =>
+            {
+                form.fullFileName = file;
+                Call(form, "InitWindowByFileType");
+                Field<CheckBox>(form, "multipleCbx").Checked = true;
+                Field<SimpleButton>(form, "b_OK").PerformClick();
+            });
+            Assert.Equal(2, device.Rows.Count);
+            Assert.Equal(new object[] { "铣床", 4, DBNull.Value, DBNull.Value }, device.Rows[1].ItemArray);
+            Assert.Single(spare.Rows);
+            Assert.Equal(new object[] { "轴承", 8, DBNull.Value, DBNull.Value }, spare.Rows[0].ItemArray);
         }
 
         [Fact]
