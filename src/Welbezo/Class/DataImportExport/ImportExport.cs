@@ -2,6 +2,7 @@ using System;
 using System.Data.OleDb;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Data;
 
@@ -69,34 +70,38 @@ namespace Welbezo.Class.DataImportExport
         public static DataSet ImportDataFromMDB(string filename)
         {
             string connectionstring = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + filename;
-            OleDbConnection connection = new OleDbConnection(connectionstring);
-            connection.Open();
-            DataTable table = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[4] { null, null, null, "TABLE" });
-            DataSet ds = new DataSet();
-            OleDbDataAdapter adapter = new OleDbDataAdapter();
-            for (int i = 0; i < table.Rows.Count; i++)
+            using (OleDbConnection connection = new OleDbConnection(connectionstring))
             {
-                string tablename = table.Rows[i]["TABLE_NAME"].ToString();
-                string commandstr = "SELECT * From [" + tablename + "]";
-                adapter.SelectCommand = new OleDbCommand(commandstr, connection);
-                DataTable dt = ds.Tables.Add(tablename);
-                adapter.Fill(dt);
+                connection.Open();
+                DataTable table = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[4] { null, null, null, "TABLE" });
+                DataSet ds = new DataSet();
+                OleDbDataAdapter adapter = new OleDbDataAdapter();
+                for (int i = 0; i < table.Rows.Count; i++)
+                {
+                    string tablename = table.Rows[i]["TABLE_NAME"].ToString();
+                    string commandstr = "SELECT * From [" + tablename + "]";
+                    adapter.SelectCommand = new OleDbCommand(commandstr, connection);
+                    DataTable dt = ds.Tables.Add(tablename);
+                    adapter.Fill(dt);
+                }
+                connection.Close();
+                return ds;
             }
-            connection.Close();
-            return ds;
         }
 
         public static DataTable ImportDataFromMDB(string filename, string commstr)
         {
             string connectionstring = "Provider=Microsoft.Jet.OLEDB.4.0; Data Source=" + filename;
-            OleDbConnection connection = new OleDbConnection(connectionstring);
-            connection.Open();
-            DataTable dt = new DataTable();
-            OleDbDataAdapter adapter = new OleDbDataAdapter();
-            adapter.SelectCommand = new OleDbCommand(commstr, connection);
-            adapter.Fill(dt);
-            connection.Close();
-            return dt;
+            using (OleDbConnection connection = new OleDbConnection(connectionstring))
+            {
+                connection.Open();
+                DataTable dt = new DataTable();
+                OleDbDataAdapter adapter = new OleDbDataAdapter();
+                adapter.SelectCommand = new OleDbCommand(commstr, connection);
+                adapter.Fill(dt);
+                connection.Close();
+                return dt;
+            }
         }
         #endregion
         #region XLS
@@ -106,21 +111,23 @@ namespace Welbezo.Class.DataImportExport
                      + (hasColName ? "Yes" : "No")
                      + ";\";Data Source="
                      + filename;
-            OleDbConnection conn = new OleDbConnection(connectionstr);
-            conn.Open();
-            DataTable table = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
-            DataSet ds = new DataSet();
-            OleDbDataAdapter adapter = new OleDbDataAdapter();
-            for (int i = 0; i < table.Rows.Count; i++)
+            using (OleDbConnection conn = new OleDbConnection(connectionstr))
             {
-                string tablename = table.Rows[i]["TABLE_NAME"].ToString();
-                string commandstr = "SELECT * From [" + tablename + "]";
-                adapter.SelectCommand = new OleDbCommand(commandstr, conn);
-                DataTable dt = ds.Tables.Add(tablename);
-                adapter.Fill(dt);
+                conn.Open();
+                DataTable table = conn.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                DataSet ds = new DataSet();
+                OleDbDataAdapter adapter = new OleDbDataAdapter();
+                for (int i = 0; i < table.Rows.Count; i++)
+                {
+                    string tablename = table.Rows[i]["TABLE_NAME"].ToString();
+                    string commandstr = "SELECT * From [" + tablename + "]";
+                    adapter.SelectCommand = new OleDbCommand(commandstr, conn);
+                    DataTable dt = ds.Tables.Add(tablename);
+                    adapter.Fill(dt);
+                }
+                conn.Close();
+                return ds;
             }
-            conn.Close();
-            return ds;
         }
 
         public static DataTable ImportDataFromXLS(string filename, bool hasColName, string commstr)
@@ -129,27 +136,35 @@ namespace Welbezo.Class.DataImportExport
                      + (hasColName ? "Yes" : "No")
                      + ";\";Data Source="
                      + filename;
-            OleDbConnection conn = new OleDbConnection(connectionstr);
-            conn.Open();
-            DataTable dt = new DataTable();
-            OleDbDataAdapter adapter = new OleDbDataAdapter();
-            adapter.SelectCommand = new OleDbCommand(commstr, conn);
-            adapter.Fill(dt);
-            conn.Close();
-            return dt;
+            using (OleDbConnection conn = new OleDbConnection(connectionstr))
+            {
+                conn.Open();
+                DataTable dt = new DataTable();
+                OleDbDataAdapter adapter = new OleDbDataAdapter();
+                adapter.SelectCommand = new OleDbCommand(commstr, conn);
+                adapter.Fill(dt);
+                conn.Close();
+                return dt;
+            }
         }
         #endregion
         #region From TXT
         private static void CreateSchemaFile(string dir, string filename, char delimiter, bool hasColName)
         {
             string schemapath = Path.Combine(dir, "Schema.ini");
+            // keep the sections of the other files in the folder, replace this file's section
+            string otherSections = File.Exists(schemapath) ? Regex.Replace(File.ReadAllText(schemapath, Encoding.Default),
+                @"^\[" + Regex.Escape(filename) + @"\][^\[]*", "", RegexOptions.Multiline | RegexOptions.IgnoreCase) : "";
             System.IO.Stream pathStream = System.IO.File.Create(schemapath);
-            System.IO.StreamWriter sW = new System.IO.StreamWriter(pathStream,
-                System.Text.Encoding.Unicode);
-            sW.WriteLine("[" + filename + "]");
-            sW.WriteLine("ColNameHeader=" + (hasColName ? "true" : "false"));
-            sW.WriteLine("format=Delimited(" + delimiter + ')');
-            sW.Close();
+            using (System.IO.StreamWriter sW = new System.IO.StreamWriter(pathStream,
+                System.Text.Encoding.Default))
+            {
+                sW.Write(otherSections);
+                sW.WriteLine("[" + filename + "]");
+                sW.WriteLine("ColNameHeader=" + (hasColName ? "true" : "false"));
+                sW.WriteLine("format=Delimited(" + delimiter + ')');
+                sW.Close();
+            }
         }
 
         public static DataSet ImportDataFromTXT(string filename, char delimiter, bool hasColName)
@@ -199,8 +214,10 @@ namespace Welbezo.Class.DataImportExport
         #region Export Datas
         public static void ExportData(DataSet data)
         {
-            ExportDialog exportDlg = new ExportDialog();
-            exportDlg.ShowDialog();
+            using (ExportDialog exportDlg = new ExportDialog())
+            {
+                exportDlg.ShowDialog();
+            }
         }
 
         public static void ExportData(DataSet data, string filename)
