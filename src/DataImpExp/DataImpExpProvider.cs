@@ -101,19 +101,21 @@ namespace DataImpExp
         /// </summary>
         public void DataExp(DataTable dtSource)
         {
-            ExportDataForm exportDataForm = new ExportDataForm(dtSource);
-            exportDataForm.ExportComplateEvent += new ImportExportComplete(importExportComplete);
-            exportDataForm.SelectFile = fileType;
-            exportDataForm.TemplateFilePath = this._templateFilePath;
-            exportDataForm.showResult = showResult;
-            exportDataForm.selectedRows = this.selectedRows;
-            exportDataForm.Visible = false;
-            exportDataForm.DataMappingXml = DataMappingXml;
-            exportDataForm.DataSourceCaotionDic = DataSourceCaotionDic;
-            exportDataForm.StringFormatDic = StringFormatDic;
-            exportDataForm.ShowDialog();
-            //获取Excel操作日志
-            this.ImpExpLogResult = exportDataForm.GetExportResult();            
+            using (ExportDataForm exportDataForm = new ExportDataForm(dtSource))
+            {
+                exportDataForm.ExportComplateEvent += new ImportExportComplete(importExportComplete);
+                exportDataForm.SelectFile = fileType;
+                exportDataForm.TemplateFilePath = this._templateFilePath;
+                exportDataForm.showResult = showResult;
+                exportDataForm.selectedRows = this.selectedRows;
+                exportDataForm.Visible = false;
+                exportDataForm.DataMappingXml = DataMappingXml;
+                exportDataForm.DataSourceCaotionDic = DataSourceCaotionDic;
+                exportDataForm.StringFormatDic = StringFormatDic;
+                exportDataForm.ShowDialog();
+                //获取Excel操作日志
+                this.ImpExpLogResult = exportDataForm.GetExportResult();            
+            }
         }
 
         /// <summary>
@@ -121,20 +123,22 @@ namespace DataImpExp
         /// </summary>
         public void DataExp(DataSet dtSet)
         {
-            ExportDataForm exportDataForm = new ExportDataForm(dtSet);
-            exportDataForm.ExportComplateEvent += new ImportExportComplete(importExportComplete);
-            exportDataForm.SelectFile = fileType;
-            exportDataForm.TemplateFilePath = this._templateFilePath;
+            using (ExportDataForm exportDataForm = new ExportDataForm(dtSet))
+            {
+                exportDataForm.ExportComplateEvent += new ImportExportComplete(importExportComplete);
+                exportDataForm.SelectFile = fileType;
+                exportDataForm.TemplateFilePath = this._templateFilePath;
 
-            exportDataForm.showResult = showResult;
-            exportDataForm.selectedRows = this.selectedRows;
+                exportDataForm.showResult = showResult;
+                exportDataForm.selectedRows = this.selectedRows;
 
-            exportDataForm.Visible = false;
-            exportDataForm.DataMappingXml = DataMappingXml;
-            exportDataForm.StringFormatDic = StringFormatDic;
-            exportDataForm.ShowDialog();
-            //获取操作日志
-            this.ImpExpLogResult = exportDataForm.GetExportResult();
+                exportDataForm.Visible = false;
+                exportDataForm.DataMappingXml = DataMappingXml;
+                exportDataForm.StringFormatDic = StringFormatDic;
+                exportDataForm.ShowDialog();
+                //获取操作日志
+                this.ImpExpLogResult = exportDataForm.GetExportResult();
+            }
         }
 
         /// <summary>
@@ -198,14 +202,16 @@ namespace DataImpExp
         /// </summary>
         public void DataImp(DataTable dtSource)
         {
-            ImportDataForm impForm = new ImportDataForm(dtSource);
-            impForm.ImporteComplateEvent += new ImportExportComplete(importExportComplete);
-            impForm.Visible = false;
-            impForm.selectFile = this.fileType;
-            impForm.showResult = showResult;
+            using (ImportDataForm impForm = new ImportDataForm(dtSource))
+            {
+                impForm.ImporteComplateEvent += new ImportExportComplete(importExportComplete);
+                impForm.Visible = false;
+                impForm.selectFile = this.fileType;
+                impForm.showResult = showResult;
 
-            impForm.DataMappingXml = DataMappingXml;
-            impForm.ShowDialog();
+                impForm.DataMappingXml = DataMappingXml;
+                impForm.ShowDialog();
+            }
         }
 
         /// <summary>
@@ -213,14 +219,16 @@ namespace DataImpExp
         /// </summary>
         public void DataImp(DataSet dataSet)
         {
-            ImportDataForm impForm = new ImportDataForm(dataSet);
-            impForm.ImporteComplateEvent += new ImportExportComplete(importExportComplete);
-            impForm.Visible = false;
-            impForm.selectFile = this.fileType;
-            impForm.showResult = showResult;
+            using (ImportDataForm impForm = new ImportDataForm(dataSet))
+            {
+                impForm.ImporteComplateEvent += new ImportExportComplete(importExportComplete);
+                impForm.Visible = false;
+                impForm.selectFile = this.fileType;
+                impForm.showResult = showResult;
 
-            impForm.DataMappingXml = DataMappingXml;
-            impForm.ShowDialog();
+                impForm.DataMappingXml = DataMappingXml;
+                impForm.ShowDialog();
+            }
 
         }
 

@@ -167,8 +167,10 @@ namespace DataImpExp
 
             if (this.showResult)
             {
-                CompleteResult completeResultForm = new CompleteResult(result);
-                completeResultForm.ShowDialog();
+                using (CompleteResult completeResultForm = new CompleteResult(result))
+                {
+                    completeResultForm.ShowDialog();
+                }
             }
         }
 

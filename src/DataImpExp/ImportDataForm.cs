@@ -165,7 +165,7 @@ namespace DataImpExp
         /// <returns></returns>
         private string GetAccessTableNames()
         {
-            OledbFile oledbData = new AccessData() as OledbFile;
+            OledbFile oledbData = CreateAccessData() as OledbFile;
             DataTable dbNames = oledbData.GetTableNames(fullFileName);
             cb_access_table.Properties.Items.Clear();
 
@@ -185,6 +185,20 @@ namespace DataImpExp
 
             return cb_access_table.Text.Trim();
 
+        }
+        /// <summary>
+        /// 创建Access数据操作类，不是匿名登录时带上用户名和密码
+        /// </summary>
+        /// <returns></returns>
+        private AccessData CreateAccessData()
+        {
+            AccessData accessData = new AccessData();
+            if (!ce_isNoPass.Checked)
+            {
+                accessData.userName = te_username.Text.Trim();
+                accessData.passwd = te_passwd.Text;
+            }
+            return accessData;
         }
         /// <summary>
         /// 根据文件类型初始化窗口
@@ -445,7 +459,7 @@ namespace DataImpExp
 
                             if (tableName == "$")
                             {
-                                tableName = GetExcelTableNames() + "$";
+                                tableName = (InvokeRequired ? (string)Invoke(new Func<string>(GetExcelTableNames)) : GetExcelTableNames()) + "$";
                             }
                             iData.TableName = tableName;
                             successLinesCount = iData.DataImp(fullFileName, dcImportFields, sourceData, titleType, bw);
@@ -458,7 +472,7 @@ namespace DataImpExp
                             {
                                 for (int index = 0; index < dataSet.Tables.Count; index++)
                                 {
-                                    iData = new AccessData();
+                                    iData = CreateAccessData();
                                     DataImpExp.Data.TableMapping tm = DataMappingMgr.GetTableMapping(dataSet.Tables[index].TableName, DataMappingXml);
                                     if (tm != null)
                                     {
@@ -482,11 +496,11 @@ namespace DataImpExp
                         }
                         else
                         {
-                            iData = new AccessData();
+                            iData = CreateAccessData();
                             string tableName = cb_access_table.Text.Trim();
                             if (string.IsNullOrEmpty(tableName))
                             {
-                                tableName = GetAccessTableNames();
+                                tableName = InvokeRequired ? (string)Invoke(new Func<string>(GetAccessTableNames)) : GetAccessTableNames();
                             }
                             iData.TableName = tableName;
                             successLinesCount = iData.DataImp(fullFileName, dcImportFields, sourceData, titleType, bw);
@@ -511,6 +525,7 @@ namespace DataImpExp
             {
 
                 WriteFile.WriteLog("读取文件错误！原因：" + ex.Message);
+                throw;
             }
 
 
@@ -540,7 +555,7 @@ namespace DataImpExp
 
             this.backworker = null;
             string result = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message5") + successLinesCount + System.Environment.NewLine + GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message6") + this.fullFileName + System.Environment.NewLine;
-            if (iData.IsException)
+            if (iData == null || iData.IsException || e.Error != null)
             {
                 result += GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message7") + System.Environment.NewLine;
             }
@@ -549,8 +564,10 @@ namespace DataImpExp
            
             if (this.showResult)
             {
-                CompleteResult completeResultForm = new CompleteResult(result);
-                completeResultForm.ShowDialog();
+                using (CompleteResult completeResultForm = new CompleteResult(result))
+                {
+                    completeResultForm.ShowDialog();
+                }
             }
            
 

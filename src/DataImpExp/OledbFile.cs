@@ -107,16 +107,18 @@ namespace DataImpExp
             DataSet ds = new DataSet();
             try
             {
-                OleDbConnection oleDbConn = new OleDbConnection(strConnction);
-                OleDbDataAdapter oleDbAdapter = new OleDbDataAdapter();
-                oleDbConn.Open();
-                progressValue += 5;
-                bwAsync.ReportProgress(progressValue);
-                OleDbCommand oleDbcmd = new OleDbCommand("Select * From [" + (strTableName ?? string.Empty).Replace("]", "]]") + "]", oleDbConn);
-               
-                oleDbAdapter.SelectCommand = oleDbcmd;
-                oleDbAdapter.Fill(ds, strTableName);
-                oleDbConn.Close();
+                using (OleDbConnection oleDbConn = new OleDbConnection(strConnction))
+                {
+                    OleDbDataAdapter oleDbAdapter = new OleDbDataAdapter();
+                    oleDbConn.Open();
+                    progressValue += 5;
+                    bwAsync.ReportProgress(progressValue);
+                    OleDbCommand oleDbcmd = new OleDbCommand("Select * From [" + (strTableName ?? string.Empty).Replace("]", "]]") + "]", oleDbConn);
+
+                    oleDbAdapter.SelectCommand = oleDbcmd;
+                    oleDbAdapter.Fill(ds, strTableName);
+                    oleDbConn.Close();
+                }
                 progressValue += 5;
                 bwAsync.ReportProgress(progressValue);
             }
@@ -160,7 +162,7 @@ namespace DataImpExp
 			//目的：将原值和净值转换为带两位小数的字符串
 			//start
 			bool isNoMacthData = false;
-			for (int col = 0; col < dt.Columns.Count; col++)
+			for (int col = 0; dt.Rows.Count > 0 && col < dt.Columns.Count; col++)
 			{
 				if (dt.Rows[0][col].ToString().Trim() == "设备原值" || dt.Rows[0][col].ToString().Trim() == "设备净值")
 					isNoMacthData = true;				
@@ -172,14 +174,15 @@ namespace DataImpExp
 					for (int col = 0; col < dt.Columns.Count; col++)
 					{
 						double cellvalue = 0;
-						if (dt.Rows[0][col].ToString().Trim() == "设备原值")
+						//空单元格不转换
+						if (dt.Rows[0][col].ToString().Trim() == "设备原值" && dt.Rows[row][col].ToString().Trim() != "")
 						{			
 							cellvalue = Convert.ToDouble(dt.Rows[row][col].ToString());
 							cellvalue = Math.Round(cellvalue, 2);
 							dt.Rows[row][col] = cellvalue.ToString();
 						}
 
-						if (dt.Rows[0][col].ToString().Trim() == "设备净值")
+						if (dt.Rows[0][col].ToString().Trim() == "设备净值" && dt.Rows[row][col].ToString().Trim() != "")
 						{				
 							cellvalue = Convert.ToDouble(dt.Rows[row][col].ToString());
 							cellvalue = Math.Round(cellvalue, 2);
@@ -283,7 +286,7 @@ namespace DataImpExp
                         catch (Exception e)
                         {
                             IsException = true;
-                            WriteFile.WriteLog("导入数据：第" + (sucessReadLine + 1).ToString() + "行  \"" + dtDestion.Columns[dMatchColKey].Caption 
+                            WriteFile.WriteLog("导入数据：第" + (sucessReadLine + 1).ToString() + "行  \"" + dtDestion.Columns[dMatchCols[dMatchColKey]].Caption 
                                 + "\"  出现错误：" + Environment.NewLine + "原因：" + e.Message);
 
                         }
@@ -292,7 +295,7 @@ namespace DataImpExp
                     catch (Exception ex)
                     {
                         IsException = true;
-                        WriteFile.WriteLog("导入数据：第" + (sucessReadLine + 1).ToString() + "行  \"" + dtDestion.Columns[dMatchColKey].Caption
+                        WriteFile.WriteLog("导入数据：第" + (sucessReadLine + 1).ToString() + "行  \"" + dtDestion.Columns[dMatchCols[dMatchColKey]].Caption
                             + "\"  出现错误：" + Environment.NewLine + "原因：" + ex.Message);
                         
                     }
@@ -301,7 +304,8 @@ namespace DataImpExp
 				dtDestion.Rows.Add(drDestion);
 
 				sucessReadLine++;
-				progressValue = progressValue + (i / dtSource.Columns.Count) * 10;
+				//读表、读表头已报告15，其余按行推进到100
+				progressValue = 15 + (i + 1) * 85 / dtSource.Rows.Count;
 				bwAsync.ReportProgress(progressValue);
 			}
 			return sucessReadLine;
@@ -332,7 +336,7 @@ namespace DataImpExp
                 string formatValue = "";
                 foreach (KeyValuePair<string, string> item in stringFormatDic)
                 {
-                    if (item.Key.Contains(columnFullName))
+                    if (item.Key == columnFullName)
                     {
                         formatValue = item.Value;
                         break;

@@ -85,7 +85,7 @@ namespace DataImpExp
                     FileInfo aLogFile = new FileInfo(Application.StartupPath + "\\TempDir\\DataImpExplog\\" + strLogFileName);
                     if (!aLogFile.Exists)
                     {
-                        return;
+                        CreateLog();
                     }
                     using (StreamWriter LogFileWriter = aLogFile.AppendText())
                     {

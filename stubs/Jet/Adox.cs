@@ -115,6 +115,11 @@ namespace ADOX
                 {
                     dataColumn.DateTimeMode = DataSetDateTime.Unspecified;
                 }
+                //Jet 的文本字段最多 255 个字符，更长的文本要用备注字段（adLongVarWChar）
+                if (column.Type == DataTypeEnum.adVarWChar)
+                {
+                    dataColumn.MaxLength = 255;
+                }
                 dataTable.Columns.Add(dataColumn);
             }
             AccessStore.AddTable(catalog.DatabasePath, dataTable);
@@ -196,7 +201,7 @@ namespace ADOX
         /// </summary>
         /// <param name="Item">ADOX.Column 或列名</param>
         /// <param name="Type">数据类型</param>
-        /// <param name="DefinedSize">长度（替身不限制）</param>
+        /// <param name="DefinedSize">长度（替身不记，文本字段按 Jet 的上限 255）</param>
         public void Append(object Item, DataTypeEnum Type = DataTypeEnum.adVarWChar, int DefinedSize = 0)
         {
             Column column = Item as Column;

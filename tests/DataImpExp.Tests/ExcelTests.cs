@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Windows.Forms;
@@ -188,6 +189,42 @@ namespace DataImpExp.Tests
             Import(provider, file, target);
             Assert.Equal(3, target.Rows.Count);
             Assert.Equal(new object[] { "钻床", 5, DBNull.Value, DBNull.Value }, target.Rows[2].ItemArray);
+        }
+
+        [Fact]
+        public void ColumnWithNumberFormatKeepsItsValues()
+        {
+            string file = TempFile("data.xls");
+            DataImpExpProvider provider = Provider();
+            provider.StringFormatDic = new Dictionary<string, string> { { "Device.Price", "0.00" } };
+            provider.DataExp(file, CreateTable());
+            Assert.Equal("12500.5", Cell(ReadWorkbook(file).GetSheetAt(0), 1, 2));
+        }
+
+        [Fact]
+        public void BlankOriginalValueCellImports()
+        {
+            string file = TempFile("data.xls");
+            DataTable source = CreateTable();
+            source.Columns["Price"].Caption = "设备原值";
+            source.Rows[1]["Price"] = DBNull.Value;
+            Provider().DataExp(file, source);
+            DataTable target = source.Clone();
+            Import(Provider(), file, target);
+            AssertSameRows(source, target);
+        }
+
+        [Fact]
+        public void ExportOverUnreadableWorkbookLogsItsCause()
+        {
+            string file = TempFile("data.xls");
+            File.WriteAllText(file, "不是工作簿");
+            DataImpExpProvider provider = Provider();
+            provider.DataExp(file, new DataSet { Tables = { CreateTable() } });
+            Assert.Contains("部分数据导出失败", provider.ImpExpLogResult);
+            string log = ReadLog();
+            Assert.Contains("Your stream was neither an OLE2 stream, nor an OOXML stream", log);
+            Assert.DoesNotContain(new NullReferenceException().Message.TrimEnd('.'), log);
         }
     }
 }

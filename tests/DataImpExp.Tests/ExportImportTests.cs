@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -100,6 +102,74 @@ namespace DataImpExp.Tests
             Assert.Contains("成功导出行数：0", provider.ImpExpLogResult);
             Assert.Contains("部分数据导出失败", provider.ImpExpLogResult);
             Assert.False(File.Exists(file));
+        }
+
+        [Fact]
+        public void AccessKeepsLongTextLargeNumbersAndBytes()
+        {
+            string file = TempFile("data.mdb");
+            DataTable source = CreateTable();
+            source.Columns.Add("Serial", typeof(long)).Caption = "编号";
+            source.Columns.Add("Photo", typeof(byte[])).Caption = "照片";
+            source.Rows[0]["Name"] = new string('车', 300);
+            source.Rows[0]["Serial"] = 5000000000L;
+            source.Rows[0]["Photo"] = new byte[] { 1, 2, 3 };
+            DataTable spare = source.Copy();
+            spare.TableName = "Spare";
+            DataImpExpProvider provider = Provider();
+            provider.DataExp(file, new DataSet { Tables = { source, spare } });
+            Assert.Contains("成功导出行数：6", provider.ImpExpLogResult);
+
+            DataTable target = source.Clone();
+            Import(Provider(), file, target);
+            AssertSameRows(source, target);
+        }
+
+        [Fact]
+        public void CsvValueWithQuotesImportsBack()
+        {
+            string file = TempFile("data.csv");
+            DataTable source = CreateTable();
+            source.Rows[0]["Name"] = "\"精密\"车床";
+            Provider().DataExp(file, source);
+            DataTable target = source.Clone();
+            Import(Provider(), file, target);
+            AssertSameRows(source, target);
+        }
+
+        [Fact]
+        public void ImportOfUnsupportedFileCompletesWithoutRows()
+        {
+            string file = TempFile("data.doc");
+            File.WriteAllText(file, "设备名称\r\n车床\r\n");
+            Assert.Equal(0, Import(Provider(), file, CreateTable().Clone()));
+            Assert.Contains("部分数据导入失败", ReadLog());
+        }
+
+        [Fact]
+        public void ImportDialogProgressStaysWithinHundred()
+        {
+            string file = TempFile("data.csv");
+            DataTable source = CreateTable();
+            for (int i = 0; i < 20; i++)
+            {
+                source.Rows.Add("刨床" + i, i, 1.5, new DateTime(2024, 1, 1));
+            }
+            Provider().DataExp(file, source);
+
+            List<int> progress = new List<int>();
+            DataTable target = source.Clone();
+            Drive<ImportDataForm>(() => Provider().DataImp(target), form =>
+            {
+                form.fullFileName = file;
+                Call(form, "InitWindowByFileType");
+                form.ImportData();
+                //进度在界面线程上报告，此时尚未处理
+                form.backworker.ProgressChanged += (s, e) => progress.Add(e.ProgressPercentage);
+            });
+            AssertSameRows(source, target);
+            Assert.NotEmpty(progress);
+            Assert.All(progress, p => Assert.InRange(p, 0, 100));
         }
     }
 }

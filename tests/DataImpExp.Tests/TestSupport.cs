@@ -137,6 +137,14 @@ namespace DataImpExp.Tests
             return c == null ? null : c.ToString();
         }
 
+        /// <summary>
+        /// 当天的导入导出日志（每次导入导出开始时清空）
+        /// </summary>
+        public static string ReadLog()
+        {
+            return File.ReadAllText(Application.StartupPath + "\\TempDir\\DataImpExplog\\" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+        }
+
         public static IWorkbook ReadWorkbook(string fileName)
         {
             using (FileStream fs = File.OpenRead(fileName))

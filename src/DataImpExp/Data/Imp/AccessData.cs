@@ -124,6 +124,8 @@ namespace DataImpExp.Data.Imp
                     tableName = tableMapping.TableName;
                 }
             }
+            //检查是否存在备注（超过200字的列建为备注字段）
+            m_NoteStr = dtSource.Columns.Cast<DataColumn>().Where(dc => dtSource.Rows.Cast<DataRow>().Any(dr => dr[dc].ToString().Length > 200)).Select(dc => dc.ToString()).ToList();
             this.sucessReadLine = 0;
             this.progressValue = 0;
 
@@ -138,7 +140,7 @@ namespace DataImpExp.Data.Imp
                 bool isExist = this.IsTableExist(connectionStr, tableName);
                 if (!isExist)
                 {
-                    this.CreatTable(connectionStr, tableName, dcImportFields);
+                    this.CreateAccessTableOnly(connectionStr, tableName, dcImportFields);
                 }
             }
             this.progressValue = this.progressValue;
@@ -342,7 +344,6 @@ namespace DataImpExp.Data.Imp
                     }
                 }
                 catalog.Tables.Append(table);
-                conn.Close();
             }
             catch
             {
@@ -354,6 +355,7 @@ namespace DataImpExp.Data.Imp
                 if (Marshal.IsComObject(catalog)) Marshal.ReleaseComObject(catalog);
                 GC.WaitForPendingFinalizers();
                 GC.Collect();
+                conn.Close();
             }
         }
 
@@ -363,7 +365,7 @@ namespace DataImpExp.Data.Imp
             {
                 return ADOX.DataTypeEnum.adVarWChar;
             }
-            if (dcType == typeof(int) || dcType == typeof(Int32) || dcType == typeof(Int64))
+            if (dcType == typeof(int) || dcType == typeof(Int32))
             {
                 return ADOX.DataTypeEnum.adInteger;
             }
@@ -371,7 +373,8 @@ namespace DataImpExp.Data.Imp
             {
                 return ADOX.DataTypeEnum.adSmallInt;
             }
-            if (dcType == typeof(double))
+            //Jet 4.0 没有64位整数，长整数按双精度保存
+            if (dcType == typeof(double) || dcType == typeof(Int64))
             {
                 return ADOX.DataTypeEnum.adDouble;
             }
@@ -461,7 +464,7 @@ namespace DataImpExp.Data.Imp
                         sqlCmd.Parameters.Clear();
                         foreach (DataColumn dc in dcImportFields)
                         {
-                            Object value = dr[dc.ColumnName].ToString().Trim();
+                            Object value = dr[dc.ColumnName] is byte[] ? dr[dc.ColumnName] : dr[dc.ColumnName].ToString().Trim();
                             if (value.ToString() == "")
                             {
                                 value = DBNull.Value;
@@ -471,7 +474,7 @@ namespace DataImpExp.Data.Imp
                         }
                         sqlCmd.ExecuteNonQuery();
                         this.sucessReadLine++;
-                        this.progressValue = this.progressValue;
+                        this.progressValue = this.sucessReadLine * 100 / dtSource.Rows.Count;
                         if (bwAsync != null)
                         {
                             bwAsync.ReportProgress(this.progressValue);
@@ -485,8 +488,9 @@ namespace DataImpExp.Data.Imp
                             var dcValue = dc.ColumnName + ":" + dr[dc.ColumnName].ToString().Trim();
                             strB.Append(dcValue + ",");
                         }
-                        WriteFile.WriteLog(strB.ToString());
-                        
+                        this.IsException = true;
+                        WriteFile.WriteLog(strB.ToString() + ex.Message);
+
                         strB.Length = 0;
                         strB = null;
                     }

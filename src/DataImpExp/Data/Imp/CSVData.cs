@@ -116,7 +116,10 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                sw.Close();
+                if (sw != null)
+                {
+                    sw.Close();
+                }
             }
 
             return sucessReadLine;
@@ -181,14 +184,14 @@ namespace DataImpExp.Data.Imp
                 {
                     foreach (DataColumn dc in dcImportFields)
                     {
-                        //加入文本标识符
-                        sw.Write("\""+"\t" + dr[dc.ColumnName].ToString()+ "\"" + ',');
+                        //加入文本标识符，值中的双引号写成两个
+                        sw.Write("\""+"\t" + dr[dc.ColumnName].ToString().Replace("\"", "\"\"")+ "\"" + ',');
                     }
                     sw.Write(Environment.NewLine);
                     sucessReadLine++;
 
                     //更新进度
-                    progressValue += sucessReadLine / dtSource.Rows.Count * 90;
+                    progressValue = 10 + sucessReadLine * 90 / dtSource.Rows.Count;
                     bwAsync.ReportProgress(progressValue);
                 }
             }

@@ -84,7 +84,8 @@ namespace DataImpExp.Data.Imp
                 }
                 dtDestion.Rows.Add(newRow);
                 sucessReadLine++;
-                progressValue = progressValue + (row / dtSource.Rows.Count) * 90;
+                //读表已报告10，其余按行推进到100
+                progressValue = 10 + (row + 1) * 90 / dtSource.Rows.Count;
                 if (bwAsync != null)
                 {
                     bwAsync.ReportProgress(progressValue);
@@ -234,8 +235,14 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                excel.ActiveWorkbook.Close(Type.Missing, Type.Missing, Type.Missing);
-                excel.Quit();
+                if (excel != null)
+                {
+                    if (excel.ActiveWorkbook != null)
+                    {
+                        excel.ActiveWorkbook.Close(Type.Missing, Type.Missing, Type.Missing);
+                    }
+                    excel.Quit();
+                }
                 excelprocess = Process.GetProcessesByName("excel");
                 foreach (Process pro in excelprocess)
                 {
@@ -244,7 +251,7 @@ namespace DataImpExp.Data.Imp
                         pro.Kill();
                     }
                 }
-                if (Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
+                if (excel != null && Marshal.IsComObject(excel)) Marshal.ReleaseComObject(excel);
             }
             return sucessReadLine;
         }
@@ -278,6 +285,7 @@ namespace DataImpExp.Data.Imp
         /// <returns>成功导出数目</returns>
         public override int DataExpSync(string fileName, List<DataColumn> dcImportFields, DataTable dtSource, DataImpExpProvider.TitleType titleType)
         {
+            sucessReadLine = 0;
             Object missing = Type.Missing;
             ArrayList aprocess = new ArrayList();
             Process[] excelprocess = Process.GetProcessesByName("Excel");
@@ -535,7 +543,7 @@ namespace DataImpExp.Data.Imp
             for (int i = 0; i < dcImportFields.Count - 1; i++)
             {
                 int j = i;
-                if (dchl[j].Length > currentDeep)
+                if (dchl[j].Length > currentDeep + 1)
                 {
                     for (int k = j + 1; k < dcImportFields.Count; k++)
                     {
@@ -709,7 +717,7 @@ namespace DataImpExp.Data.Imp
                                 string format = "";
                                 foreach (KeyValuePair<string, string> kv in StringFormatDic)
                                 {
-                                    if (kv.Key.Contains(key))
+                                    if (kv.Key == key)
                                     {
                                         format = kv.Value;
                                         break;
@@ -729,6 +737,9 @@ namespace DataImpExp.Data.Imp
                                         case "HH:mm:ss":
                                             DateTime dt = System.DateTime.Parse(rawValue.ToString());
                                             objData[row, col] = dt.ToLongTimeString().ToString();
+                                            break;
+                                        default:
+                                            objData[row, col] = rawValue.ToString();
                                             break;
                                     }
                                 }
@@ -762,7 +773,8 @@ namespace DataImpExp.Data.Imp
                     }
 
                     sucessReadLine++;
-                    progressValue = progressValue + (row / rowCount) * 70;
+                    //表头已报告10，数据占70
+                    progressValue = 10 + (row + 1) * 70 / rowCount;
                     if (bwAsync != null)
                     {
                         bwAsync.ReportProgress(progressValue);
@@ -772,19 +784,20 @@ namespace DataImpExp.Data.Imp
                 #region 数据写回Excel
                 Microsoft.Office.Interop.Excel.Range currentRange = (Microsoft.Office.Interop.Excel.Range)ws.Cells[(headerRowCount + 1 + rowStart), (startCol + columnStart)];
                 currentRange = currentRange.get_Resize(rowCount, colCount);
-                SetColumnsDataStyle(dtSource, ws, rowStart, headerRowCount, colCount, exceptionCol);
+                SetColumnsDataStyle(dtSource, dcImportFields, ws, rowStart, headerRowCount, colCount, exceptionCol);
                 currentRange.Value2 = objData;
             }
             #endregion
         }
 
-        private void SetColumnsDataStyle(DataTable dtSource, Worksheet workSheet, int rowStart, int headerRowCount, int headerColCount, List<int> textColumns)
+        private void SetColumnsDataStyle(DataTable dtSource, List<DataColumn> dcImportFields, Worksheet workSheet, int rowStart, int headerRowCount, int headerColCount, List<int> textColumns)
         {
             int startNumLine = rowStart + 1;
             int EndNumLine = dtSource.Rows.Count + headerRowCount + rowStart + 1;
             for (int k = 1; k <= headerColCount; k++)
             {
-                DataColumn myCol = dtSource.Columns[k - 1];
+                //Excel第k列是导出字段的第k个（字段可能是源表列的子集，顺序也可能不同）
+                DataColumn myCol = dtSource.Columns[dcImportFields[k - 1].ColumnName];
                 if (textColumns.Contains(k - 1))
                 {
                     Microsoft.Office.Interop.Excel.Range rngText = workSheet.get_Range(workSheet.Cells[startNumLine, k], workSheet.Cells[EndNumLine, k]);
@@ -793,7 +806,7 @@ namespace DataImpExp.Data.Imp
                 else if (myCol.DataType == typeof(DateTime))
                 {
                     Microsoft.Office.Interop.Excel.Range rngData = workSheet.get_Range(workSheet.Cells[startNumLine, k], workSheet.Cells[EndNumLine, k]);
-                    SetDataStyle(rngData, workSheet, dtSource, k);
+                    SetDataStyle(rngData, workSheet, dtSource, myCol.Ordinal + 1);
                 }
             }
         }
@@ -910,7 +923,7 @@ namespace DataImpExp.Data.Imp
         /// </summary>
         public bool ExistOffice2003()
         {
-            bool isNotThisVersion = true;
+            bool isNotThisVersion = false;
             Microsoft.Win32.RegistryKey key;
 
             key = Microsoft.Win32.Registry.LocalMachine;

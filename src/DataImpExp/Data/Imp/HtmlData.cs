@@ -37,7 +37,7 @@ namespace DataImpExp.Data.Imp
             {
 
                 string fileTitle =filename.Substring(filename.LastIndexOf("\\")+1);
-                fileTitle =fileTitle.Substring(0, fileTitle.LastIndexOf("."));
+                fileTitle = fileTitle.LastIndexOf(".") < 0 ? fileTitle : fileTitle.Substring(0, fileTitle.LastIndexOf("."));
 
                 FileInfo fi = new FileInfo(filename);//如果路径下的文件已经存在则会被覆盖
                 sw = fi.CreateText(); //创建文件
@@ -53,7 +53,7 @@ namespace DataImpExp.Data.Imp
                 WriteSingleHeader(titleType, dcImportFields, sw);
 
                 //每行记录结束后换行
-                htmlSB.Append("</TR>");
+                sw.Write("</TR>");
                 progressValue += 10;
                 bwAsync.ReportProgress(progressValue);
 
@@ -83,7 +83,10 @@ namespace DataImpExp.Data.Imp
             }         
             finally
             {
-                sw.Close();            
+                if (sw != null)
+                {
+                    sw.Close();
+                }
             }
 
             return sucessReadLine;
@@ -107,7 +110,7 @@ namespace DataImpExp.Data.Imp
             {
 
                 string fileTitle = fileName.Substring(fileName.LastIndexOf("\\") + 1);
-                fileTitle = fileTitle.Substring(0, fileTitle.LastIndexOf("."));
+                fileTitle = fileTitle.LastIndexOf(".") < 0 ? fileTitle : fileTitle.Substring(0, fileTitle.LastIndexOf("."));
 
                 FileInfo fi = new FileInfo(fileName);//如果路径下的文件已经存在则会被覆盖
                 sw = fi.CreateText(); //创建文件
@@ -123,7 +126,7 @@ namespace DataImpExp.Data.Imp
                 WriteSingleHeader(titleType, dcImportFields, sw);
 
                 //每行记录结束后换行
-                htmlSB.Append("</TR>");
+                sw.Write("</TR>");
 
                 //导出表数据
                 WriteTxtData(dtSource, dcImportFields, sw, null);
@@ -151,7 +154,10 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                sw.Close();
+                if (sw != null)
+                {
+                    sw.Close();
+                }
             }
 
             return sucessReadLine;
@@ -215,7 +221,7 @@ namespace DataImpExp.Data.Imp
                     sw.Write(Environment.NewLine);
 
                     //更新进度
-                    progressValue = 0;
+                    progressValue = 10 + sucessReadLine * 90 / dtSource.Rows.Count;
                     if (bwAsync != null)
                     {
                         bwAsync.ReportProgress(progressValue);

@@ -108,7 +108,10 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                sw.Close();
+                if (sw != null)
+                {
+                    sw.Close();
+                }
             }
             return sucessReadLine;
         }
@@ -136,7 +139,10 @@ namespace DataImpExp.Data.Imp
             }
             finally
             {
-                sw.Close();
+                if (sw != null)
+                {
+                    sw.Close();
+                }
             }
             return sucessReadLine;
         }
@@ -177,7 +183,7 @@ namespace DataImpExp.Data.Imp
                     {
                         dMatchCols.Add(i, dcImportFields[temp].ColumnName);
                     }
-                    progressValue += i / (sHeaders.Length * 10) * 100;
+                    progressValue = (i + 1) * 100 / (sHeaders.Length * 10);
                     bwAsync.ReportProgress(progressValue);
                 }
             }
@@ -191,7 +197,7 @@ namespace DataImpExp.Data.Imp
                     {
                         dMatchCols.Add(i, dcImportFields[temp].ColumnName);
                     }
-                    progressValue += i / (sHeaders.Length * 10) * 100;
+                    progressValue = (i + 1) * 100 / (sHeaders.Length * 10);
                     bwAsync.ReportProgress(progressValue);
                 }
             }
@@ -284,7 +290,7 @@ namespace DataImpExp.Data.Imp
                     sucessReadLine++;
                     sw.Write(Environment.NewLine);
                     //进度条
-                    progressValue = 0;
+                    progressValue = 10 + sucessReadLine * 90 / dtSource.Rows.Count;
                     if (bwAsync != null)
                     {
                         bwAsync.ReportProgress(progressValue);
