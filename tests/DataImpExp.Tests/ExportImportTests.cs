@@ -46,6 +46,8 @@ namespace DataImpExp.Tests
         public void TxtExportWritesChineseHeaderAndOnlySelectedRows()
         {
             string file = TempFile("data.txt");
+            //已有的文件被覆盖
+            Provider().DataExp(file, CreateTable());
             DataImpExpProvider provider = Provider();
             provider.selectedRows = new System.Collections.Generic.List<int> { 0, 2 };
             provider.DataExp(file, CreateTable());

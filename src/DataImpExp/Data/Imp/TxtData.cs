@@ -130,7 +130,8 @@ namespace DataImpExp.Data.Imp
                 }
                 else
                 {
-                    sw = fi.AppendText();
+                    //已有的文件被覆盖，多表导出时后面的表接在文件后面
+                    sw = SheetIndex > 0 ? fi.AppendText() : fi.CreateText();
                 }
                 //// 写入头信息
                 WriteSingleHeader(titleType, dcImportFields, sw);
