@@ -34,20 +34,17 @@ namespace DataImpExp.Data.Imp
         /// <returns></returns>
         protected override string getStrConnBase(string fileName)
         {
-            string str = "";
-            string extension = Path.GetExtension(fileName);
-            string lowerInvariant = extension.ToLower();
-            switch (lowerInvariant)
+            string strConn = "";
+            switch (Path.GetExtension(fileName).ToLower())
             {
                 case ".mdb":
-                    str = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}; User Id = " + userName + ";Jet OLEDB:Database Password =" + passwd + ";Persist Security Info=False;";
+                    strConn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}; User Id = " + userName + ";Jet OLEDB:Database Password =" + passwd + ";Persist Security Info=False;";
                     break;
                 default:
-                    str = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Jet OLEDB:Database Password=" + passwd + ";";
+                    strConn = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source={0};Jet OLEDB:Database Password=" + passwd + ";";
                     break;
             }
-            string strConn = string.Format(str, fileName);
-            return strConn;
+            return string.Format(strConn, fileName);
         }
 
         #region 导入
@@ -143,7 +140,6 @@ namespace DataImpExp.Data.Imp
                     this.CreateAccessTableOnly(connectionStr, tableName, dcImportFields);
                 }
             }
-            this.progressValue = this.progressValue;
             bwAsync.ReportProgress(this.progressValue);
 
 
@@ -442,9 +438,7 @@ namespace DataImpExp.Data.Imp
             try
             {
                 conn.Open();
-                String insertString = "";
-
-                insertString = "insert into [" + tableName + "](";
+                String insertString = "insert into [" + tableName + "](";
                 insertString += "[" + dcImportFields[0].ColumnName + "]";
                 for (int i = 1; i < dcImportFields.Count; i++)
                 {
