@@ -276,7 +276,7 @@ namespace DataImpExp
                         {
                             if (dtSource.Columns[dMatchColKey].DataType == typeof(byte[]))
                             {
-                                drDestion[dMatchCols[dMatchColKey]] = dtSource.Rows[i][dMatchColKey] as byte[];
+                                drDestion[dMatchCols[dMatchColKey]] = dtSource.Rows[i][dMatchColKey];
                             }
                             else
                             {
@@ -329,8 +329,7 @@ namespace DataImpExp
 
         protected static void SetColumnDataStyle(Microsoft.Office.Interop.Excel.Range rangeData, DataTable dt, int i, Dictionary<string, string> stringFormatDic)
         {
-            string columnFullName = "";
-            columnFullName = dt.TableName + "." + dt.Columns[i - 1].ColumnName.ToString();  //设备.设备编码
+            string columnFullName = dt.TableName + "." + dt.Columns[i - 1].ColumnName.ToString();  //设备.设备编码
             if (stringFormatDic != null && stringFormatDic.ContainsKey(columnFullName))  //字符、日期、时间格式
             {
                 string formatValue = "";

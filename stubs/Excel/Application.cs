@@ -127,14 +127,6 @@ namespace Microsoft.Office.Interop.Excel
         public bool DisplayAlerts { get; set; }
 
         /// <summary>
-        /// 版本号
-        /// </summary>
-        public string Version
-        {
-            get { return "12.0"; }
-        }
-
-        /// <summary>
         /// 默认保存格式（.xlsx）
         /// </summary>
         public XlFileFormat DefaultSaveFormat { get; set; }

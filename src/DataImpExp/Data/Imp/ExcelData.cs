@@ -210,7 +210,6 @@ namespace DataImpExp.Data.Imp
 
                 progressValue = progressValue + 20;
                 bwAsync.ReportProgress(progressValue);
-                string Version = excel.Version;
                 if (filename.ToLower().EndsWith(".xls"))
                 {
                     excel.ActiveWorkbook.SaveAs(filename, XlFileFormat.xlWorkbookNormal,
@@ -260,9 +259,7 @@ namespace DataImpExp.Data.Imp
         {
             String strConn = "";
             //Excel2007自建版本为12.0
-            string FileExtend = System.IO.Path.GetExtension(fileName);
-            string lowExtend = FileExtend.ToLower();
-            switch (lowExtend)
+            switch (System.IO.Path.GetExtension(fileName).ToLower())
             {
                 case ".xlsx":
                     strConn = "Provider=Microsoft.ACE.OleDb.12.0;" + "Data Source={0};Extended Properties='Excel 12.0;HDR=NO;IMEX=1';";
@@ -381,7 +378,6 @@ namespace DataImpExp.Data.Imp
                 Microsoft.Office.Interop.Excel.Range sheetRange =
                       ws.get_Range(ws.Cells[startCellRow, 1], ws.Cells[endCellRow, headerColCount]);
                 SetRangeDataStyle(sheetRange);
-                string Version = excel.Version;
                 if (fileName.ToLower().EndsWith(".xls"))
                 {
                     excel.ActiveWorkbook.SaveAs(fileName, XlFileFormat.xlWorkbookNormal,Type.Missing, 
@@ -710,8 +706,7 @@ namespace DataImpExp.Data.Imp
                         object rawValue = dtSource.Rows[row][columnName];
                         if (rawValue != null && rawValue != (System.DBNull.Value))
                         {
-                            string key = "";
-                            key = dtSource.TableName + "." + columnName.ToString();
+                            string key = dtSource.TableName + "." + columnName.ToString();
                             if (StringFormatDic != null && StringFormatDic.ContainsKey(key))
                             {
                                 string format = "";
@@ -923,7 +918,7 @@ namespace DataImpExp.Data.Imp
         /// </summary>
         public bool ExistOffice2003()
         {
-            bool isNotThisVersion = false;
+            bool isThisVersion = false;
             Microsoft.Win32.RegistryKey key;
 
             key = Microsoft.Win32.Registry.LocalMachine;
@@ -933,7 +928,7 @@ namespace DataImpExp.Data.Imp
                 string path = key1.GetValue("Path").ToString();
                 if (File.Exists(path + "Excel.exe"))
                 {
-                    isNotThisVersion = false;
+                    isThisVersion = false;
                     return false;
                 }
             }
@@ -943,7 +938,7 @@ namespace DataImpExp.Data.Imp
                 string path = key2.GetValue("Path").ToString();
                 if (File.Exists(path + "Excel.exe"))
                 {
-                    isNotThisVersion = false;
+                    isThisVersion = false;
                     return false;
                 }
             }
@@ -953,10 +948,10 @@ namespace DataImpExp.Data.Imp
                 string path = key3.GetValue("Path").ToString();
                 if (File.Exists(path + "Excel.exe"))
                 {
-                    isNotThisVersion = true;//将标志设定为是指定的版本
+                    isThisVersion = true;//将标志设定为是指定的版本
                 }
             }
-            return isNotThisVersion;
+            return isThisVersion;
         }
     }
 }
