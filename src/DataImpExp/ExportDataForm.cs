@@ -275,8 +275,8 @@ namespace DataImpExp
         /// <returns></returns>
         FileType GetFileTypeByName(string fileName)
         {
-            string[] fileStream = fileName.Split('.');
-            string fileNameEx = fileStream[fileStream.Length - 1];
+            string[] names = fileName.Split('.');
+            string fileNameEx = names[names.Length - 1];
             switch (fileNameEx.ToLower())
             {
                 case "txt":
@@ -451,8 +451,8 @@ namespace DataImpExp
                 if (backworker != null)
                 {
                     string str = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ExportDataForm", "Message6");
-                    string Go = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ExportDataForm", "Message7");
-                    if (MessageBox.Show(str, Go, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+                    string caption = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ExportDataForm", "Message7");
+                    if (MessageBox.Show(str, caption, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
                         return;
                     backworker.CancelAsync();
                 }

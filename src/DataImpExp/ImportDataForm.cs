@@ -134,7 +134,7 @@ namespace DataImpExp
         {
             try
             {
-                OledbFile oledbData = new ExcelData() as OledbFile;
+                OledbFile oledbData = new ExcelData();
                 DataTable dbNames = oledbData.GetTableNames(fullFileName);
                 cb_excel_sheet.Properties.Items.Clear();
                 string tableName;
@@ -165,7 +165,7 @@ namespace DataImpExp
         /// <returns></returns>
         private string GetAccessTableNames()
         {
-            OledbFile oledbData = CreateAccessData() as OledbFile;
+            OledbFile oledbData = CreateAccessData();
             DataTable dbNames = oledbData.GetTableNames(fullFileName);
             cb_access_table.Properties.Items.Clear();
 
@@ -259,8 +259,8 @@ namespace DataImpExp
         /// <returns></returns>
         FileType GetFileTypeByName(string fileName)
         {
-            string[] fileStream = fullFileName.Split('.');
-            string fileNameEx = fileStream[fileStream.Length - 1];
+            string[] names = fullFileName.Split('.');
+            string fileNameEx = names[names.Length - 1];
             switch (fileNameEx.ToLower())
             {
                 case "txt":
@@ -336,8 +336,8 @@ namespace DataImpExp
                 if (backworker != null)
                 {
                     string str = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message2");
-                    string Go = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message3");
-                    if (MessageBox.Show(str,Go, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
+                    string caption = GlobalResource.GetResourceValue(GlobalCulture.CurrentCulture, "DataImpExp.ImportDataForm", "Message3");
+                    if (MessageBox.Show(str,caption, MessageBoxButtons.OKCancel) == DialogResult.Cancel)
                         return;
                     backworker.CancelAsync();
                 }
@@ -508,12 +508,12 @@ namespace DataImpExp
                         break;
                     case FileType.CSV:
                         iData = new CSVData();
-                        int cout = fullFileName.LastIndexOf('\\');
-                        string fileName = fullFileName.Substring(0, cout + 1);
-                        string tName = fullFileName.Substring(cout + 1, fullFileName.Length - cout - 1);
+                        int slashIndex = fullFileName.LastIndexOf('\\');
+                        string fileDir = fullFileName.Substring(0, slashIndex + 1);
+                        string tName = fullFileName.Substring(slashIndex + 1, fullFileName.Length - slashIndex - 1);
 
-                        iData.TableName = (tName);
-                        successLinesCount = iData.DataImp(fileName, dcImportFields, sourceData, titleType, bw);
+                        iData.TableName = tName;
+                        successLinesCount = iData.DataImp(fileDir, dcImportFields, sourceData, titleType, bw);
                         break;
                         
                     case FileType.XML:
