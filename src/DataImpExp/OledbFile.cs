@@ -203,20 +203,20 @@ namespace DataImpExp
                 for (int i = 0; i < temp.Rows.Count; i++)
                 {
                     DataRow dr = temp.Rows[i];
-                    Boolean flag = false;
+                    Boolean isEmpty = false;
                     foreach (DataColumn dc in temp.Columns)
                     {
                         if (dr[dc] == System.DBNull.Value)
                         {
-                            flag = true;
+                            isEmpty = true;
                         }
                         else
                         {
-                            flag = false;
+                            isEmpty = false;
                             break;
                         }
                     }
-                    if (flag)//某行为空  
+                    if (isEmpty)//某行为空  
                     {
                         temp.Rows.RemoveAt(i);
                         i--;//为空后删除一行，下标要往前移一位  

@@ -881,7 +881,7 @@ namespace DataImpExp.Data.Imp
             {
                 return true;
             }
-            bool flag = false;
+            bool isMatch = false;
             string[] masks = getEditMask();
             for (int i = 0; i < masks.Length; i++)
             {
@@ -891,12 +891,12 @@ namespace DataImpExp.Data.Imp
                     Regex reg = new Regex(mask);
                     if (reg.IsMatch(value))
                     {
-                        flag = true;
+                        isMatch = true;
                         break;
                     }
                 }
             }
-            return flag;
+            return isMatch;
         }
 
         private string FindNoEmptyHeaderLeft(DataTable dtSource, int currentCol, int currentRow)

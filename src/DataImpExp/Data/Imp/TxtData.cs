@@ -245,7 +245,7 @@ namespace DataImpExp.Data.Imp
         /// </summary>
         protected virtual bool WriteSingleHeader(DataImpExpProvider.TitleType titleType, List<DataColumn> dcImportFields, StreamWriter sw)
         {
-            bool flag = false;
+            bool isSuccess = false;
             try
             {
                 if (titleType == DataImpExpProvider.TitleType.CHINESE)
@@ -266,13 +266,13 @@ namespace DataImpExp.Data.Imp
                     }
                     sw.Write(Environment.NewLine);
                 }
-                flag = true;
+                isSuccess = true;
             }
             catch(Exception )
             {
-                flag = false;
+                isSuccess = false;
             }
-            return flag;
+            return isSuccess;
         }
 
         /// <summary>
